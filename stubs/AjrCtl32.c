@@ -14,3 +14,56 @@ typedef unsigned int UINT;
 
 void RtlMoveMemory(void *pDest, const void *pSrc, int len) { memmove(pDest, pSrc, (size_t)len); }
 
+/* L: MSB first with the polynomial as it is; R: LSB first with the reflected polynomial. */
+static UINT CrcL(const BYTE *p, int len, int ini, UINT poly)
+{
+	UINT crc = (UINT)ini & 0xFFFF;
+	int i, b;
+	for (i = 0; i < len; i++) {
+		crc ^= (UINT)p[i] << 8;
+		for (b = 0; b < 8; b++) crc = ((crc & 0x8000) ? (crc << 1) ^ poly : crc << 1) & 0xFFFF;
+	}
+	return crc;
+}
+
+static UINT CrcR(const BYTE *p, int len, int ini, UINT poly)
+{
+	UINT crc = (UINT)ini & 0xFFFF;
+	int i, b;
+	for (i = 0; i < len; i++) {
+		crc ^= p[i];
+		for (b = 0; b < 8; b++) crc = (crc & 1) ? (crc >> 1) ^ poly : crc >> 1;
+	}
+	return crc;
+}
+
+#define CRC_IT_L(p, len, ini) CrcL(p, len, ini, 0x1021)
+#define CRC_IT_R(p, len, ini) CrcR(p, len, ini, 0x8408)
+#define CRC_16_L(p, len, ini) CrcL(p, len, ini, 0x8005)
+#define CRC_16_R(p, len, ini) CrcR(p, len, ini, 0xA001)
+
+/* The CRC goes into the last two bytes: low byte first, or with be high byte first. */
+static void PutCrc(BYTE *p, int len, UINT crc, int be) { p[len - 2 + be] = (BYTE)crc; p[len - 1 - be] = (BYTE)(crc >> 8); }
+static UINT IsCrc(const BYTE *p, int len, UINT crc, int be) { return p[len - 2 + be] == (BYTE)crc && p[len - 1 - be] == (BYTE)(crc >> 8); }
+
+UINT AjcBlkCrcItL(const BYTE *p, int len, int ini) { return CRC_IT_L(p, len, ini); }
+UINT AjcBlkCrcItR(const BYTE *p, int len, int ini) { return CRC_IT_R(p, len, ini); }
+UINT AjcBlkCrc16L(const BYTE *p, int len, int ini) { return CRC_16_L(p, len, ini); }
+UINT AjcBlkCrc16R(const BYTE *p, int len, int ini) { return CRC_16_R(p, len, ini); }
+void AjcSetCrcItL(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_IT_L(p, len - 2, ini), 0); }
+void AjcSetCrcItR(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_IT_R(p, len - 2, ini), 0); }
+void AjcSetCrc16L(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_16_L(p, len - 2, ini), 0); }
+void AjcSetCrc16R(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_16_R(p, len - 2, ini), 0); }
+void AjcSetCrcItL_BE(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_IT_L(p, len - 2, ini), 1); }
+void AjcSetCrcItR_BE(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_IT_R(p, len - 2, ini), 1); }
+void AjcSetCrc16L_BE(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_16_L(p, len - 2, ini), 1); }
+void AjcSetCrc16R_BE(BYTE *p, int len, int ini) { PutCrc(p, len, CRC_16_R(p, len - 2, ini), 1); }
+UINT AjcChkCrcItL(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_IT_L(p, len - 2, ini), 0); }
+UINT AjcChkCrcItR(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_IT_R(p, len - 2, ini), 0); }
+UINT AjcChkCrc16L(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_16_L(p, len - 2, ini), 0); }
+UINT AjcChkCrc16R(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_16_R(p, len - 2, ini), 0); }
+UINT AjcChkCrcItL_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_IT_L(p, len - 2, ini), 1); }
+UINT AjcChkCrcItR_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_IT_R(p, len - 2, ini), 1); }
+UINT AjcChkCrc16L_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_16_L(p, len - 2, ini), 1); }
+UINT AjcChkCrc16R_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_16_R(p, len - 2, ini), 1); }
+

@@ -7,6 +7,13 @@ namespace Zentanor.AjrCsExt.Tests
 {
 	public unsafe class CAjrCsExtTests
 	{
+		private delegate void SetCrcFn(void* p, int len, int ini);
+		private delegate bool ChkCrcFn(void* p, int len, int ini);
+
+		/// <summary>
+		/// The ASCII bytes of "123456789", the usual check input, followed by extra zero bytes.
+		/// </summary>
+		private static byte[] Check(int extra) { byte[] b = new byte[9 + extra]; Encoding.ASCII.GetBytes("123456789", 0, 9, b, 0); return b; }
 
 		[Fact]
 		public void MemCopyCopiesOverlappingRangesInBothDirections()
@@ -16,5 +23,61 @@ namespace Zentanor.AjrCsExt.Tests
 			Assert.Equal(new byte[] { 0, 1, 0, 1, 2, 3, 4, 5, 8, 9 }, up);
 			Assert.Equal(new byte[] { 2, 3, 4, 5, 6, 7, 6, 7, 8, 9 }, down);
 		}
+
+		[Fact]
+		public void CrcIsCalculatedAppendedAndChecked()
+		{
+			byte[] b = Check(2);
+			fixed (byte* p = b)
+			{
+				Assert.Equal(0x29B1, CAjrCsExt.CalcCrcItL(p, 9, 0xFFFF));
+				CAjrCsExt.SetCrcItL(p, 11, 0xFFFF);
+				Assert.Equal(new byte[] { 0xB1, 0x29 }, new[] { b[9], b[10] });
+				Assert.True(CAjrCsExt.ChkCrcItL(p, 11, 0xFFFF));
+			}
+		}
+
+		[Fact]
+		public void EachCrcCalculatorGivesItsKnownValueOf123456789()
+		{
+			fixed (byte* p = Check(0))
+			{
+				Assert.Equal(0x31C3, CAjrCsExt.CalcCrcItL(p, 9, 0));
+				Assert.Equal(0x6F91, CAjrCsExt.CalcCrcItR(p, 9, 0xFFFF));
+				Assert.Equal(0xFEE8, CAjrCsExt.CalcCrc16L(p, 9, 0));
+				Assert.Equal(0x4B37, CAjrCsExt.CalcCrc16R(p, 9, 0xFFFF));
+			}
+		}
+
+		[Fact]
+		public void EachSetCrcWritesItsByteOrderThatOnlyItsOwnChkAcceptsAndAFlippedBitFails()
+		{
+			var rows = new (SetCrcFn set, ChkCrcFn chk, ChkCrcFn other, int ini, int crc, bool be)[]
+			{
+				(CAjrCsExt.SetCrcItL, CAjrCsExt.ChkCrcItL, CAjrCsExt.ChkCrcItL_BE, 0, 0x31C3, false),
+				(CAjrCsExt.SetCrcItL_BE, CAjrCsExt.ChkCrcItL_BE, CAjrCsExt.ChkCrcItL, 0, 0x31C3, true),
+				(CAjrCsExt.SetCrcItR, CAjrCsExt.ChkCrcItR, CAjrCsExt.ChkCrcItR_BE, 0, 0x2189, false),
+				(CAjrCsExt.SetCrcItR_BE, CAjrCsExt.ChkCrcItR_BE, CAjrCsExt.ChkCrcItR, 0, 0x2189, true),
+				(CAjrCsExt.SetCrc16L, CAjrCsExt.ChkCrc16L, CAjrCsExt.ChkCrc16L_BE, 0xFFFF, 0xAEE7, false),
+				(CAjrCsExt.SetCrc16L_BE, CAjrCsExt.ChkCrc16L_BE, CAjrCsExt.ChkCrc16L, 0xFFFF, 0xAEE7, true),
+				(CAjrCsExt.SetCrc16R, CAjrCsExt.ChkCrc16R, CAjrCsExt.ChkCrc16R_BE, 0, 0xBB3D, false),
+				(CAjrCsExt.SetCrc16R_BE, CAjrCsExt.ChkCrc16R_BE, CAjrCsExt.ChkCrc16R, 0, 0xBB3D, true),
+			};
+			foreach (var r in rows)
+			{
+				byte[] b = Check(2);
+				byte lo = (byte)r.crc, hi = (byte)(r.crc >> 8);
+				fixed (byte* p = b)
+				{
+					r.set(p, 11, r.ini);
+					Assert.Equal(r.be ? new[] { hi, lo } : new[] { lo, hi }, new[] { b[9], b[10] });
+					Assert.True(r.chk(p, 11, r.ini));
+					Assert.False(r.other(p, 11, r.ini));
+					b[4] ^= 0x01;
+					Assert.False(r.chk(p, 11, r.ini));
+				}
+			}
+		}
+
 	}
 }
