@@ -67,3 +67,20 @@ UINT AjcChkCrcItR_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC
 UINT AjcChkCrc16L_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_16_L(p, len - 2, ini), 1); }
 UINT AjcChkCrc16R_BE(const BYTE *p, int len, int ini) { return IsCrc(p, len, CRC_16_R(p, len - 2, ini), 1); }
 
+/* Byte sums: the 32-bit total, its NOT (N), its negation (S), or the XOR of the bytes (X). */
+static UINT Sum(const BYTE *p, int len) { UINT s = 0; while (len-- > 0) s += *p++; return s; }
+static UINT Xor(const BYTE *p, int len) { UINT x = 0; while (len-- > 0) x ^= *p++; return x; }
+static UINT PutSum(BYTE *p, int len, UINT s) { p[len - 1] = (BYTE)s; return s; }
+
+UINT AjcCalcByteSum(const BYTE *p, int len) { return Sum(p, len); }
+UINT AjcCalcByteSumN(const BYTE *p, int len) { return ~Sum(p, len); }
+UINT AjcCalcByteSumS(const BYTE *p, int len) { return 0u - Sum(p, len); }
+UINT AjcCalcByteSumX(const BYTE *p, int len) { return Xor(p, len); }
+UINT AjcSetByteSum(BYTE *p, int len) { return PutSum(p, len, Sum(p, len - 1)); }
+UINT AjcSetByteSumN(BYTE *p, int len) { return PutSum(p, len, ~Sum(p, len - 1)); }
+UINT AjcSetByteSumS(BYTE *p, int len) { return PutSum(p, len, 0u - Sum(p, len - 1)); }
+UINT AjcSetByteSumX(BYTE *p, int len) { return PutSum(p, len, Xor(p, len - 1)); }
+UINT AjcChkByteSum(const BYTE *p, int len) { return p[len - 1] == (BYTE)Sum(p, len - 1); }
+UINT AjcChkByteSumN(const BYTE *p, int len) { return p[len - 1] == (BYTE)~Sum(p, len - 1); }
+UINT AjcChkByteSumS(const BYTE *p, int len) { return p[len - 1] == (BYTE)(0u - Sum(p, len - 1)); }
+UINT AjcChkByteSumX(const BYTE *p, int len) { return p[len - 1] == (BYTE)Xor(p, len - 1); }

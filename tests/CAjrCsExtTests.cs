@@ -9,6 +9,8 @@ namespace Zentanor.AjrCsExt.Tests
 	{
 		private delegate void SetCrcFn(void* p, int len, int ini);
 		private delegate bool ChkCrcFn(void* p, int len, int ini);
+		private delegate uint SetSumFn(void* p, int len);
+		private delegate bool ChkSumFn(void* p, int len);
 
 		/// <summary>
 		/// The ASCII bytes of "123456789", the usual check input, followed by extra zero bytes.
@@ -79,5 +81,54 @@ namespace Zentanor.AjrCsExt.Tests
 			}
 		}
 
+		[Fact]
+		public void ByteSumIsCalculatedAppendedUntruncatedAndChecked()
+		{
+			byte[] b = Check(1);
+			fixed (byte* p = b)
+			{
+				Assert.Equal(0xDD, CAjrCsExt.CalcByteSum(p, 9));
+				Assert.Equal(0x1DDu, CAjrCsExt.SetByteSum(p, 10));
+				Assert.Equal(0xDD, b[9]);
+				Assert.True(CAjrCsExt.ChkByteSum(p, 10));
+				b[9]++;
+				Assert.False(CAjrCsExt.ChkByteSum(p, 10));
+			}
+		}
+
+		[Fact]
+		public void EachByteSumKindGivesItsOwnValueOf123456789()
+		{
+			fixed (byte* p = Check(0))
+			{
+				Assert.Equal(0x22, CAjrCsExt.CalcByteSumN(p, 9));
+				Assert.Equal(0x23, CAjrCsExt.CalcByteSumS(p, 9));
+				Assert.Equal(0x31, CAjrCsExt.CalcByteSumX(p, 9));
+			}
+		}
+
+		[Fact]
+		public void EachSetByteSumReturnsTheWholeValueThatOnlyItsChkAcceptsAndAByteOffByOneFails()
+		{
+			var rows = new (SetSumFn set, ChkSumFn chk, uint sum)[]
+			{
+				(CAjrCsExt.SetByteSumN, CAjrCsExt.ChkByteSumN, 0xFFFFFE22),
+				(CAjrCsExt.SetByteSumS, CAjrCsExt.ChkByteSumS, 0xFFFFFE23),
+				(CAjrCsExt.SetByteSumX, CAjrCsExt.ChkByteSumX, 0x31),
+			};
+			foreach (var r in rows)
+			{
+				byte[] b = Check(1);
+				fixed (byte* p = b)
+				{
+					Assert.Equal(r.sum, r.set(p, 10));
+					Assert.Equal((byte)r.sum, b[9]);
+					Assert.True(r.chk(p, 10));
+					Assert.False(CAjrCsExt.ChkByteSum(p, 10));
+					b[9]--;
+					Assert.False(r.chk(p, 10));
+				}
+			}
+		}
 	}
 }
