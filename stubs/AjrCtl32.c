@@ -14,6 +14,50 @@ typedef unsigned int UINT;
 
 void RtlMoveMemory(void *pDest, const void *pSrc, int len) { memmove(pDest, pSrc, (size_t)len); }
 
+static int WriteAll(int fd, const BYTE *p, int len)
+{
+	while (len > 0) {
+		ssize_t n = write(fd, p, (size_t)len);
+		if (n <= 0) return 0;
+		p += n; len -= (int)n;
+	}
+	return 1;
+}
+
+UINT AjcScmSendBinData(int hScm, const BYTE *p, int len) { return WriteAll(hScm, p, len) ? (UINT)len : 0; }
+
+/* One frame: DLE STX, the data with each DLE doubled, DLE ETX. */
+UINT AjcScmSendPacket(int hScm, const BYTE *p, int len)
+{
+	BYTE *f = malloc((size_t)len * 2 + 4);
+	int n = 0, i, ok;
+	f[n++] = 0x10; f[n++] = 0x02;
+	for (i = 0; i < len; i++) {
+		if (p[i] == 0x10) f[n++] = 0x10;
+		f[n++] = p[i];
+	}
+	f[n++] = 0x10; f[n++] = 0x03;
+	ok = WriteAll(hScm, f, n);
+	free(f);
+	return ok ? (UINT)len : 0;
+}
+
+/* 16 bytes a line: "0000:", " 41" for each byte, two spaces, the bytes as characters. */
+UINT AjcVthHexDump(int hwnd, const BYTE *p, int len)
+{
+	char line[100];
+	int i, j, n;
+	for (i = 0; i < len; i += 16) {
+		n = sprintf(line, "%04X:", i);
+		for (j = i; j < len && j < i + 16; j++) n += sprintf(line + n, " %02X", p[j]);
+		n += sprintf(line + n, "  ");
+		for (j = i; j < len && j < i + 16; j++) line[n++] = (p[j] >= 0x20 && p[j] <= 0x7E) ? (char)p[j] : '.';
+		line[n++] = '\n';
+		if (!WriteAll(hwnd, (const BYTE *)line, n)) return 0;
+	}
+	return (UINT)len;
+}
+
 /* L: MSB first with the polynomial as it is; R: LSB first with the reflected polynomial. */
 static UINT CrcL(const BYTE *p, int len, int ini, UINT poly)
 {

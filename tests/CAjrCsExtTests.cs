@@ -11,6 +11,7 @@ namespace Zentanor.AjrCsExt.Tests
 		private delegate bool ChkCrcFn(void* p, int len, int ini);
 		private delegate uint SetSumFn(void* p, int len);
 		private delegate bool ChkSumFn(void* p, int len);
+		private delegate uint WriteFn(int h, void* p, int len);
 
 		/// <summary>
 		/// The ASCII bytes of "123456789", the usual check input, followed by extra zero bytes.
@@ -129,6 +130,55 @@ namespace Zentanor.AjrCsExt.Tests
 					Assert.False(r.chk(p, 10));
 				}
 			}
+		}
+
+		/// <summary>
+		/// Hands a temporary file's descriptor to the writer, as the port or window handle, and
+		/// returns what it wrote there.
+		/// </summary>
+		private static byte[] Written(WriteFn write, byte[] data)
+		{
+			string path = Path.GetTempFileName();
+			try
+			{
+				using (var fs = new FileStream(path, FileMode.Create))
+				fixed (byte* p = data)
+					Assert.Equal((uint)data.Length, write((int)fs.SafeFileHandle.DangerousGetHandle(), p, data.Length));
+				return File.ReadAllBytes(path);
+			}
+			finally { File.Delete(path); }
+		}
+
+		[Fact]
+		public void SendBinDataWritesTheBytesAsTheyAre()
+		{
+			byte[] data = { 0x31, 0x10, 0x00, 0xFF };
+			Assert.Equal(data, Written(CAjrCsExt.SendBinData, data));
+		}
+
+		[Fact]
+		public void SendPacketWritesOneFrameWithEachDleDoubled()
+		{
+			Assert.Equal(new byte[] { 0x10, 0x02, 0x31, 0x10, 0x10, 0x00, 0xFF, 0x10, 0x03 }, Written(CAjrCsExt.SendPacket, new byte[] { 0x31, 0x10, 0x00, 0xFF }));
+		}
+
+		[Fact]
+		public void VthHexDumpWrites16BytesALineWithTheirCharacters()
+		{
+			byte[] data = new byte[20];
+			Encoding.ASCII.GetBytes("0123456789abcdef", 0, 16, data, 0);
+			data[16] = 0x20; data[17] = 0x7E; data[18] = 0x1F; data[19] = 0x7F;
+			Assert.Equal("0000: 30 31 32 33 34 35 36 37 38 39 61 62 63 64 65 66  0123456789abcdef\n0010: 20 7E 1F 7F   ~..\n",
+				Encoding.ASCII.GetString(Written(CAjrCsExt.VthHexDump, data)));
+		}
+
+		[Fact]
+		public void EachWriterGivesZeroOnABadDescriptor()
+		{
+			byte* p = stackalloc byte[1];
+			Assert.Equal(0u, CAjrCsExt.SendBinData(-1, p, 1));
+			Assert.Equal(0u, CAjrCsExt.SendPacket(-1, p, 1));
+			Assert.Equal(0u, CAjrCsExt.VthHexDump(-1, p, 1));
 		}
 	}
 }
