@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text;
 using Xunit;
@@ -28,7 +27,7 @@ namespace Zentanor.AjrCsExt.Tests
 		}
 
 		[Fact]
-		public void CrcIsCalculatedAppendedAndChecked()
+		public void CrcIsCalculatedAppendedAndCheckedAndAFlippedBitFails()
 		{
 			byte[] b = Check(2);
 			fixed (byte* p = b)
@@ -37,6 +36,9 @@ namespace Zentanor.AjrCsExt.Tests
 				CAjrCsExt.SetCrcItL(p, 11, 0xFFFF);
 				Assert.Equal(new byte[] { 0xB1, 0x29 }, new[] { b[9], b[10] });
 				Assert.True(CAjrCsExt.ChkCrcItL(p, 11, 0xFFFF));
+				Assert.False(CAjrCsExt.ChkCrcItL_BE(p, 11, 0xFFFF));
+				b[4] ^= 0x01;
+				Assert.False(CAjrCsExt.ChkCrcItL(p, 11, 0xFFFF));
 			}
 		}
 
@@ -53,11 +55,10 @@ namespace Zentanor.AjrCsExt.Tests
 		}
 
 		[Fact]
-		public void EachSetCrcWritesItsByteOrderThatOnlyItsOwnChkAcceptsAndAFlippedBitFails()
+		public void EachOtherSetCrcWritesItsByteOrderThatOnlyItsOwnChkAcceptsAndAFlippedBitFails()
 		{
 			var rows = new (SetCrcFn set, ChkCrcFn chk, ChkCrcFn other, int ini, int crc, bool be)[]
 			{
-				(CAjrCsExt.SetCrcItL, CAjrCsExt.ChkCrcItL, CAjrCsExt.ChkCrcItL_BE, 0, 0x31C3, false),
 				(CAjrCsExt.SetCrcItL_BE, CAjrCsExt.ChkCrcItL_BE, CAjrCsExt.ChkCrcItL, 0, 0x31C3, true),
 				(CAjrCsExt.SetCrcItR, CAjrCsExt.ChkCrcItR, CAjrCsExt.ChkCrcItR_BE, 0, 0x2189, false),
 				(CAjrCsExt.SetCrcItR_BE, CAjrCsExt.ChkCrcItR_BE, CAjrCsExt.ChkCrcItR, 0, 0x2189, true),
