@@ -198,14 +198,14 @@ namespace Zentanor.AjrCsExt
         /// Converts the native integer to bool: 0 gives false, and any other value, such as 1 or
         /// 0xFFFFFFFF, gives true.
         /// </summary>
-        public static unsafe bool ChkCrcItL(void* p, int len, int ini) { return (dllChkCrcItL(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrcItR(void* p, int len, int ini) { return (dllChkCrcItR(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrc16L(void* p, int len, int ini) { return (dllChkCrc16L(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrc16R(void* p, int len, int ini) { return (dllChkCrc16R(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrcItL_BE(void* p, int len, int ini) { return (dllChkCrcItL_BE(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrcItR_BE(void* p, int len, int ini) { return (dllChkCrcItR_BE(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrc16L_BE(void* p, int len, int ini) { return (dllChkCrc16L_BE(p, len, ini) != 0) ? true : false; }
-        public static unsafe bool ChkCrc16R_BE(void* p, int len, int ini) { return (dllChkCrc16R_BE(p, len, ini) != 0) ? true : false; }
+        public static unsafe bool ChkCrcItL(void* p, int len, int ini) { return dllChkCrcItL(p, len, ini) != 0; }
+        public static unsafe bool ChkCrcItR(void* p, int len, int ini) { return dllChkCrcItR(p, len, ini) != 0; }
+        public static unsafe bool ChkCrc16L(void* p, int len, int ini) { return dllChkCrc16L(p, len, ini) != 0; }
+        public static unsafe bool ChkCrc16R(void* p, int len, int ini) { return dllChkCrc16R(p, len, ini) != 0; }
+        public static unsafe bool ChkCrcItL_BE(void* p, int len, int ini) { return dllChkCrcItL_BE(p, len, ini) != 0; }
+        public static unsafe bool ChkCrcItR_BE(void* p, int len, int ini) { return dllChkCrcItR_BE(p, len, ini) != 0; }
+        public static unsafe bool ChkCrc16L_BE(void* p, int len, int ini) { return dllChkCrc16L_BE(p, len, ini) != 0; }
+        public static unsafe bool ChkCrc16R_BE(void* p, int len, int ini) { return dllChkCrc16R_BE(p, len, ini) != 0; }
 
 		/// <summary>
 		/// Truncates the result to 8 bits. For example, a native return of 0x0000_1234 yields 0x34.
@@ -225,9 +225,9 @@ namespace Zentanor.AjrCsExt
 		/// <summary>
 		/// Follows the same nonzero-is-true rule as the CRC checks.
 		/// </summary>
-		public static unsafe bool ChkByteSum(void* p, int len) { return (dllChkByteSum(p, len) != 0) ? true : false; }
-		public static unsafe bool ChkByteSumN(void* p, int len) { return (dllChkByteSumN(p, len) != 0) ? true : false; }
-		public static unsafe bool ChkByteSumS(void* p, int len) { return (dllChkByteSumS(p, len) != 0) ? true : false; }
-		public static unsafe bool ChkByteSumX(void* p, int len) { return (dllChkByteSumX(p, len) != 0) ? true : false; }
+		public static unsafe bool ChkByteSum(void* p, int len) { return dllChkByteSum(p, len) != 0; }
+		public static unsafe bool ChkByteSumN(void* p, int len) { return dllChkByteSumN(p, len) != 0; }
+		public static unsafe bool ChkByteSumS(void* p, int len) { return dllChkByteSumS(p, len) != 0; }
+		public static unsafe bool ChkByteSumX(void* p, int len) { return dllChkByteSumX(p, len) != 0; }
 	}
 }
