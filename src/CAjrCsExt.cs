@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Security;
-using Microsoft.Win32.SafeHandles;
 
 namespace Zentanor.AjrCsExt
 {
