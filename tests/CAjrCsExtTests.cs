@@ -15,7 +15,7 @@ namespace Zentanor.AjrCsExt.Tests
 		/// <summary>
 		/// The ASCII bytes of "123456789", the usual check input, followed by extra zero bytes.
 		/// </summary>
-		private static byte[] Check(int extra) { byte[] b = new byte[9 + extra]; Encoding.ASCII.GetBytes("123456789", 0, 9, b, 0); return b; }
+		private static byte[] CheckInput(int extra) { byte[] b = new byte[9 + extra]; Encoding.ASCII.GetBytes("123456789", 0, 9, b, 0); return b; }
 
 		[Fact]
 		public void MemCopyCopiesOverlappingRangesInBothDirections()
@@ -29,7 +29,7 @@ namespace Zentanor.AjrCsExt.Tests
 		[Fact]
 		public void CrcIsCalculatedAppendedAndCheckedAndAFlippedBitFails()
 		{
-			byte[] b = Check(2);
+			byte[] b = CheckInput(2);
 			fixed (byte* p = b)
 			{
 				Assert.Equal(0x29B1, CAjrCsExt.CalcCrcItL(p, 9, 0xFFFF));
@@ -45,7 +45,7 @@ namespace Zentanor.AjrCsExt.Tests
 		[Fact]
 		public void EachCrcCalculatorGivesItsKnownValueOf123456789()
 		{
-			fixed (byte* p = Check(0))
+			fixed (byte* p = CheckInput(0))
 			{
 				Assert.Equal(0x31C3, CAjrCsExt.CalcCrcItL(p, 9, 0));
 				Assert.Equal(0x6F91, CAjrCsExt.CalcCrcItR(p, 9, 0xFFFF));
@@ -55,7 +55,7 @@ namespace Zentanor.AjrCsExt.Tests
 		}
 
 		[Fact]
-		public void EachOtherSetCrcWritesItsByteOrderThatOnlyItsOwnChkAcceptsAndAFlippedBitFails()
+		public void EachRemainingSetCrcWritesItsByteOrderThatOnlyItsOwnChkAcceptsAndAFlippedBitFails()
 		{
 			var rows = new (SetCrcFn set, ChkCrcFn chk, ChkCrcFn other, int ini, int crc, bool be)[]
 			{
@@ -69,7 +69,7 @@ namespace Zentanor.AjrCsExt.Tests
 			};
 			foreach (var r in rows)
 			{
-				byte[] b = Check(2);
+				byte[] b = CheckInput(2);
 				byte lo = (byte)r.crc, hi = (byte)(r.crc >> 8);
 				fixed (byte* p = b)
 				{
@@ -86,7 +86,7 @@ namespace Zentanor.AjrCsExt.Tests
 		[Fact]
 		public void ByteSumIsCalculatedAppendedUntruncatedAndChecked()
 		{
-			byte[] b = Check(1);
+			byte[] b = CheckInput(1);
 			fixed (byte* p = b)
 			{
 				Assert.Equal(0xDD, CAjrCsExt.CalcByteSum(p, 9));
@@ -101,7 +101,7 @@ namespace Zentanor.AjrCsExt.Tests
 		[Fact]
 		public void EachByteSumKindGivesItsOwnValueOf123456789()
 		{
-			fixed (byte* p = Check(0))
+			fixed (byte* p = CheckInput(0))
 			{
 				Assert.Equal(0x22, CAjrCsExt.CalcByteSumN(p, 9));
 				Assert.Equal(0x23, CAjrCsExt.CalcByteSumS(p, 9));
@@ -120,7 +120,7 @@ namespace Zentanor.AjrCsExt.Tests
 			};
 			foreach (var r in rows)
 			{
-				byte[] b = Check(1);
+				byte[] b = CheckInput(1);
 				fixed (byte* p = b)
 				{
 					Assert.Equal(r.sum, r.set(p, 10));
